@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 using UnityEngine.SceneManagement;
-using EasyRoads3Dv3;
 
 
 [System.Serializable]
