@@ -18,13 +18,10 @@ namespace UnityEngine
     {
     }
 
-    [Flags]
     public enum RigidbodyConstraints
     {
         None = 0,
-        FreezeRotationX = 16,
-        FreezeRotationY = 32,
-        FreezeRotationZ = 64
+        FreezeRotationY = 32
     }
 
     // Integrates force / mass into velocity, applies drag and moves its object; no gravity.
@@ -91,9 +88,9 @@ namespace UnityEngine
 
     public enum HumanBodyBones { Spine, Chest }
 
-    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+    public enum AvatarIKGoal { LeftHand, RightHand }
 
-    public enum AvatarIKHint { LeftKnee, RightKnee, LeftElbow, RightElbow }
+    public enum AvatarIKHint { LeftElbow, RightElbow }
 
     // Holds the IK targets that scripts set in the IK pass, so they can be read back.
     public class Animator : Behaviour
@@ -111,10 +108,7 @@ namespace UnityEngine
         public void SetIKRotationWeight(AvatarIKGoal goal, float w) { ik["rotationWeight" + goal] = w; }
 
         public Vector3 GetLookAtPosition() { return (Vector3)ik["look"]; }
-        public Quaternion GetBoneLocalRotation(HumanBodyBones bone) { return (Quaternion)ik["bone" + bone]; }
-        public Vector3 GetIKHintPosition(AvatarIKHint hint) { return (Vector3)ik["hint" + hint]; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) { return (Vector3)ik["position" + goal]; }
-        public float GetIKPositionWeight(AvatarIKGoal goal) { return (float)ik["positionWeight" + goal]; }
     }
 
     public class Material : Object
