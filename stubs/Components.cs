@@ -24,7 +24,8 @@ namespace UnityEngine
         FreezeRotationY = 32
     }
 
-    // Integrates force / mass into velocity, applies drag and moves its object; no gravity.
+    // Integrates force / mass and gravity into velocity, applies drag and moves its object, which
+    // stays on and stands level on the ground, the plane y = 0.
     public class Rigidbody : Component
     {
         public Vector3 velocity;

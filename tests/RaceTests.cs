@@ -317,6 +317,14 @@ public class RaceTests
         int near = Enumerable.Range(0, 16).OrderBy(k => Vector3.Distance(Scenes.Track(k), car.position)).First();
         Assert.True(Vector3.Distance(Scenes.Track(near) + new Vector3(0, 3, 0), car.position) < 0.5f);
         Assert.True(Vector3.Dot(car.forward, (Scenes.Track(near + 1) - car.position).normalized) > 0.99f);
+
+        // It comes down to the track, stands level and can still finish.
+        Play.Until(() => car.position.y == 0);
+        Game.Wait(0.1f);
+        Assert.Equal(0, car.position.y);
+        Assert.Equal(0, car.forward.y, 4);
+        Play.Finish();
+        Assert.True(Play.Shown("GameOverMenu"));
     }
 
     [Fact]
@@ -332,7 +340,7 @@ public class RaceTests
         Game.Wait(6.5f);
         Assert.Equal(new Vector3(-30, 0, 0), Player.transform.position);
         Game.Wait(0.6f);
-        Assert.Equal(3, Player.transform.position.y, 1);
+        Assert.InRange(Player.transform.position.y, 2.5f, 3);
     }
 
     [Fact]
