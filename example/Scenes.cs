@@ -74,8 +74,8 @@ public static class Scenes
         Button("Settings", m.MainMenu, () => m.MainMenuButton(4));
 
         m.LevelMenu = Obj("LevelMenu", canvas);
-        m.LevelLock = new GameObject[10];
-        for (int i = 0; i < 10; i++)
+        m.LevelLock = new GameObject[12];
+        for (int i = 0; i < 12; i++)
         {
             int level = i;
             m.LevelLock[i] = Obj("Lock " + i, Button("Level " + i, m.LevelMenu, () => m.LevelButton(level)));
@@ -180,7 +180,7 @@ public static class Scenes
         lm.Directional_Light.AddComponent<Light>();
         lm.C = new[] { new Color(1, 0.96f, 0.84f, 1), new Color(1, 0.8f, 0.6f, 1), new Color(0.9f, 0.9f, 1, 1), new Color(0.6f, 0.6f, 0.8f, 1) };
 
-        // The track, shared by the ten levels; LevelPath runs from waypoint 1 round to waypoint 0.
+        // The track, shared by the twelve levels; LevelPath runs from waypoint 1 round to waypoint 0.
         GameObject wrongWayPath = Obj("WrongWayPath");
         GameObject levelPath = Obj("LevelPath");
         for (int k = 0; k < Waypoints; k++)
@@ -191,8 +191,8 @@ public static class Scenes
         GameObject grid = Obj("StartPoints");
         GameObject[] starts = { Obj("Start 1", grid, new Vector3(-3, 0, 5)), Obj("Start 2", grid, new Vector3(3, 0, 5)),
             Obj("Start 3", grid, new Vector3(-3, 0, 1)), Obj("Player Start", grid, new Vector3(0, 0, 1)) };
-        lm.LevelDetail = new LevelProperty[10];
-        for (int i = 0; i < 10; i++)
+        lm.LevelDetail = new LevelProperty[12];
+        for (int i = 0; i < 12; i++)
         {
             lm.LevelDetail[i] = new LevelProperty { Level = Obj("Level" + i, null, default(Vector3), false), CarInstaPoint = starts, LevelPath = levelPath, WrongWayPath = wrongWayPath };
         }
@@ -232,10 +232,10 @@ public static class Scenes
         cm.AICarProperty = new CarProperty[4];
         for (int i = 0; i < 4; i++)
         {
-            float[] speed = new float[10];
-            for (int level = 0; level < 10; level++)
+            float[] speed = new float[12];
+            for (int level = 0; level < 12; level++)
             {
-                speed[level] = 8 + i + level * 0.1f;
+                speed[level] = 8 + i + level * 0.09f;
             }
             cm.AICarProperty[i] = new CarProperty { Car = AICar(names[i]), CarName = names[i], CarNumber = i + 1, Speed = speed };
         }

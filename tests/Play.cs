@@ -64,9 +64,11 @@ public static class Play
         }
     }
 
-    // Drives a whole race until the result shows.
+    // Drives a whole race until the result shows, then lets go of the keys.
     public static void Finish()
     {
         Drive(60, () => Shown("GameOverMenu"));
+        Key("Vertical", 0);
+        Key("Horizontal", 0);
     }
 }

@@ -236,7 +236,6 @@ public class RaceTests
         Assert.Equal(4, G.NameText.Select(t => t.text).Distinct().Count());
 
         // The AI cars finish later and are let go.
-        Play.Key("Vertical", 0);
         Game.Wait(20);
         Assert.All(G.Aicars, ai => Assert.False(ai.GetComponent<MoveTo>().enabled || ai.GetComponent<NavMeshAgent>().enabled));
         Assert.Equal(4, G.Counter);
@@ -395,6 +394,34 @@ public class RaceTests
         Assert.True(Play.Shown("MainMenu"));
         Assert.Equal("30000", Play.Get<Text>("MoneyText").text);
         Assert.Equal(3, PlayerPrefs.GetInt("Unlock"));
+    }
+
+    [Fact]
+    public void Unlocks_WinningEveryLevelInTurnKeepsTheMenuWorking()
+    {
+        Play.Launch();
+        Game.Click("Levels");
+        for (int level = 0; level < 12; level++)
+        {
+            Game.Click("Level " + level);
+            Game.Wait(3.6f);
+            if (level == 10)
+            {
+                // Past level 9 the level shows and the lighting stays as it was.
+                Assert.True(GameObject.Find("Level10").activeSelf);
+                Assert.Equal("Sky 5", RenderSettings.skybox.name);
+            }
+            Play.Finish();
+            Game.Click("Next Level");
+            Game.Wait(0.1f);
+            Assert.True(Play.Shown("LevelMenu"));
+            Assert.Equal((level + 1) * 10000 + "", Play.Get<Text>("MoneyText").text);
+            if (level < 11)
+            {
+                Assert.False(GameObject.Find("Lock " + (level + 1)).activeSelf);
+            }
+        }
+        Assert.Equal(12, PlayerPrefs.GetInt("Unlock"));
     }
 
     [Fact]
