@@ -347,7 +347,9 @@ public class CarsProperty : MonoBehaviour
 
 								// Lap text shows currentLap plus one, the lap now being driven.
 								currentLap++;
-								Lap.text = (currentLap + 1).ToString ();
+								if (Lap) {
+									Lap.text = (currentLap + 1).ToString ();
+								}
 								lap = false;
 
 							}
@@ -484,8 +486,8 @@ private void OnTriggerEnter (Collider other)
 			
 			//code for Boost
 			if(!AICar) {
-				// i is 1 while a boost is active, so repeat pickups add no horsepower. The timer
-				// still starts on every pickup.
+				// i is 1 while a boost is active, so repeat pickups add no horsepower and start no
+				// second timer.
 				if (i == 0)
 				{
 
@@ -504,8 +506,8 @@ private void OnTriggerEnter (Collider other)
 					}
 
 					i = 1;
+					StartCoroutine(Timer());
 				}
-				StartCoroutine(Timer());
 
 			}
 			//End of Code for Boost
@@ -518,9 +520,9 @@ private void OnTriggerEnter (Collider other)
 					gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = (gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed+1);
 
 					i = 1;
+					StartCoroutine (TAI ());
 				}
 
-				StartCoroutine (TAI ());
 			}  
 			//End of Code for AI Boost
 
@@ -539,8 +541,8 @@ private void OnTriggerEnter (Collider other)
 						gameObject.GetComponent<FunCarController>().horsepower = gameObject.GetComponent<FunCarController>().horsepower - 100;
 						GameManager.GMInstance.Cam.GetComponent<UnityStandardAssets.ImageEffects.MotionBlur>().enabled = false;
 						J = 1;
+						StartCoroutine(Timer1());
 					}
-					StartCoroutine(Timer1());
 			}
 			//Ends Of code Boost Decrese Power
 			else {			//Start Of code for AI Boost Decrease
@@ -551,9 +553,9 @@ private void OnTriggerEnter (Collider other)
 					gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed = (gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed - 10);
 
 					J = 1;
+					StartCoroutine (TAI1 ());
 				}
 
-				StartCoroutine (TAI1 ());
 			}  
 			//End of Code for AI Boost  Decrease
 

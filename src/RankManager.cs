@@ -34,7 +34,7 @@ public class RankManager : MonoBehaviour
         CarsPropertys[GameManager.GMInstance.MaxAICar].CarName = GameManager.GMInstance.CurrentPlayer.name;
         CarsPropertys[GameManager.GMInstance.MaxAICar].AI = false;
 
-        currentWaypoints = new int[GameManager.GMInstance.MaxAICar + 1]; //Setup how many waypoints the car has passed in the current lap.
+        currentWaypoints = new int[GameManager.GMInstance.MaxAICar + 1]; //Setup how many waypoints the car has passed in the race.
 
         for (int i = 0; i < GameManager.GMInstance.MaxAICar; i++) //Setup AI Cars.
         {
@@ -73,8 +73,9 @@ public class RankManager : MonoBehaviour
         {
             for (int i = 0; i < CarsPropertys.Length; i++)
             {
-                // Only the waypoint index within the lap is compared; the lap count is ignored.
-                currentWaypoints[i] = indexnumber[i].GetComponent<CarsProperty>().currentWaypoint;
+                // Laps count before the waypoint index within the lap, so a car a lap ahead ranks first.
+                CarsProperty car = indexnumber[i].GetComponent<CarsProperty>();
+                currentWaypoints[i] = car.currentLap * car.waypoints.Count + car.currentWaypoint;
             }
             sort();
         }

@@ -43,8 +43,8 @@ public class SlideController : MonoBehaviour
         // Clearing yaw spin leaves turning to the Rotate call below alone.
         rbody.angularVelocity = new Vector3(rbody.angularVelocity.x, 0, rbody.angularVelocity.z);
 
-        // Turns inputX * 2 degrees per frame, so turn rate scales with frame rate.
-        transform.Rotate(0, inputX * 2, 0);
+        // Turns inputX * 120 degrees per second, 2 a frame at 60 fps, whatever the frame rate.
+        transform.Rotate(0, inputX * 120 * Time.deltaTime, 0);
 
         // Follow factor is 0.2 at rest plus 0.02 per unit of speed: 10 units/s gives 0.4.
         float velocity = 0.2f + (rbody.velocity.magnitude * 0.02f);

@@ -14,8 +14,8 @@ public class WheelRotate : MonoBehaviour
 
     void Update()
     {
-        // World z velocity, so spin depends on heading, not forward speed.
-        zVel = rbody.velocity.z;
+        // The car's forward speed, its velocity in its own space, whatever its heading.
+        zVel = rbody.transform.InverseTransformDirection(rbody.velocity).z;
 
         transform.Rotate(zVel * Time.deltaTime * 100f, 0, 0);
     }

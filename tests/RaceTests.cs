@@ -141,6 +141,12 @@ public class RaceTests
         Play.Key("Horizontal", 1);
         Game.Wait(0.5f);
         Assert.True(car.forward.x > 0.5f);
+
+        // Paused, the held steering turns the car no further.
+        Game.Click("Pause");
+        Vector3 heading = car.forward;
+        Game.Wait(0.5f);
+        Assert.True(Vector3.Dot(heading, car.forward) > 0.999f);
     }
 
     [Fact]
@@ -217,6 +223,30 @@ public class RaceTests
         Assert.True(Player.GameOverCollider.activeSelf);
         Place(finish);
         Assert.True(Play.Shown("GameOverMenu"));
+    }
+
+    [Fact]
+    public void Laps_AICarsCountTheirOwnAndALapAheadRanksFirst()
+    {
+        Play.Launch();
+        // A three-lap race, as a lap setting would save it.
+        PlayerPrefs.SetInt("Lap", 2);
+        Game.Click("Levels");
+        Game.Click("Level 0");
+        Game.Wait(5.6f);
+        // An AI car, with no lap text, passes the middle waypoint and ends its first lap.
+        CarsProperty ai = G.Aicars[0].GetComponent<CarsProperty>();
+        foreach (int waypoint in new[] { 8, 8, 15, 15, 2 })
+        {
+            ai.transform.position = Beside(waypoint);
+            Game.Wait(1 / 60f);
+        }
+        Assert.Equal(1, ai.currentLap);
+        // A lap ahead at a lower waypoint, it ranks ahead of the player.
+        Place(Beside(10));
+        Game.Wait(0.5f);
+        Assert.Equal(0, ai.currentrank);
+        Assert.Equal("2/4", Play.Get<Text>("RankText").text);
     }
 
     [Fact]
@@ -303,6 +333,16 @@ public class RaceTests
         Assert.Equal(speed - 9, agent.speed);
         Game.Wait(5.1f);
         Assert.Equal(speed, agent.speed);
+
+        // A later repeat starts no timer: after the first boost ends, the next lasts its ten seconds.
+        Place(new Vector3(-30, 0, 0));
+        Place(powerUp.transform.position);
+        Game.Wait(4.9f);
+        Assert.Equal(200, engine.horsepower);
+        Place(new Vector3(-30, 0, 0));
+        Place(powerUp.transform.position);
+        Game.Wait(5.3f);
+        Assert.Equal(500, engine.horsepower);
     }
 
     [Fact]
