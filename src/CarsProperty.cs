@@ -143,13 +143,13 @@ public class CarsProperty : MonoBehaviour
 				// red with the animation on.
 				if (currentrank > 3) {
 
-					RankDisp.color = new Color ((float)255, (float)0, (float)0, (float)255);
+					RankDisp.color = new Color (255, 0, 0, 255);
 					RankDisp.GetComponent<Animator> ().enabled = true;
 					RankDisp.enabled = true;
 
 				} else {
 
-					RankDisp.color = new Color ((float)255, (float)255, (float)255, (float)255);
+					RankDisp.color = new Color (255, 255, 255, 255);
 					RankDisp.GetComponent<Animator> ().enabled = false;
 					RankDisp.enabled = true;
 
@@ -439,7 +439,7 @@ public class CarsProperty : MonoBehaviour
 		if (GameManager.GMInstance.IsPlayerComplete) {
 
 			if (!Registered) {
-				GameManager.GMInstance.StoreName ((gameObject.name));
+				GameManager.GMInstance.StoreName (gameObject.name);
 				Registered = true;
 			}
 		}
@@ -455,7 +455,7 @@ private void OnTriggerEnter (Collider other)
 			if(currentLap == maxlap) {
 
 			if (!Registered)  {
-				GameManager.GMInstance.StoreName ((gameObject.name));
+				GameManager.GMInstance.StoreName (gameObject.name);
 				Registered = true;
 			}
 
@@ -517,7 +517,7 @@ private void OnTriggerEnter (Collider other)
 				{
 
 					// AI boost adds 1 to agent speed and is reset to AIS after 10 seconds.
-					gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = (gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed+1);
+					gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed + 1;
 
 					i = 1;
 					StartCoroutine (TAI ());
@@ -550,7 +550,7 @@ private void OnTriggerEnter (Collider other)
 				if (J == 0) {
 
 					// AI slowdown takes 10 off agent speed and is reset to AIS after 5 seconds.
-					gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed = (gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed - 10);
+					gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed = gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed - 10;
 
 					J = 1;
 					StartCoroutine (TAI1 ());

@@ -342,7 +342,7 @@ public class GameManager : MonoBehaviour {
     {
         if (RankText)
         {
-            RankText.text = (i).ToString() + "/" + (MaxAICar+1).ToString();
+            RankText.text = i.ToString() + "/" + (MaxAICar+1).ToString();
         }
     }
 

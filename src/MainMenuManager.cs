@@ -54,7 +54,7 @@ public class MainMenuManager : MonoBehaviour
         MMInstance = this;
         // Stops the screen dimming. This is a global setting, so it stays in effect after later
         // scene changes.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
     }
     void Start()

@@ -40,7 +40,7 @@ public class RankingScript : MonoBehaviour
         maxlap = PlayerPrefs.GetInt("Lap");
         if (MaxLap)
         {
-            MaxLap.text = (maxlap).ToString();
+            MaxLap.text = maxlap.ToString();
         }           
         // Shown one-based: currentLap 0 reads as lap 1.
         Lap.text = (currentLap + 1).ToString();
@@ -70,7 +70,7 @@ public class RankingScript : MonoBehaviour
 
         if (MaxLap)
         {
-            MaxLap.text = (maxlap).ToString();
+            MaxLap.text = maxlap.ToString();
         }
 
 
@@ -178,7 +178,7 @@ public class RankingScript : MonoBehaviour
             // A lap is armed only while the target is exactly the middle index (11 waypoints:
             // index 5), so crossing the start back and forth cannot count laps. With maxlap 0 the
             // game-over collider turns on at once.
-            if (currentLap != (maxlap))
+            if (currentLap != maxlap)
             {
                 if (currentWaypoint == waypoints.Count / 2)
                 {
@@ -336,7 +336,7 @@ public class RankingScript : MonoBehaviour
     void OnTriggerEnter(Collider other) {
 
 
-        if (other.gameObject.tag == "Finish" && currentLap == (maxlap) && !Rank)
+        if (other.gameObject.tag == "Finish" && currentLap == maxlap && !Rank)
         {
            
          }
