@@ -16,9 +16,9 @@ public class Boost : MonoBehaviour
         
     }
 
-    public void OnTriggerEnter(Collider C)
+    public void OnTriggerEnter(Collider other)
     {
-        if (C.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
             if (SD.activeSelf)
             {

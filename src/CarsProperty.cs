@@ -251,12 +251,12 @@ public class CarsProperty : MonoBehaviour
 				// even when the 2-unit hit was missed.
 				for (int i = 0; i < waypoints.Count; i++) {
 
-					Vector3 nextWaypointPosition1 = transform.InverseTransformPoint (new Vector3 (waypoints [i].transform.position.x, transform.position.y, waypoints [i].transform.position.z));
+					Vector3 waypointPosition = transform.InverseTransformPoint (new Vector3 (waypoints [i].transform.position.x, transform.position.y, waypoints [i].transform.position.z));
 
-					distance [i] = nextWaypointPosition1.magnitude;
+					distance [i] = waypointPosition.magnitude;
 				}
 
-				float mind = Mathf.Min (distance);
+				float minDistance = Mathf.Min (distance);
 
 				// lap is armed only at the middle waypoint; for example, 10 waypoints arm it at
 				// index 5. So reaching the last waypoint counts a lap only after half the track.
@@ -276,9 +276,9 @@ public class CarsProperty : MonoBehaviour
 
 				for (int i = 0; i < waypoints.Count; i++) {
 
-					// Exact float comparison holds because mind came from this same array. On a
+					// Exact float comparison holds because minDistance came from this same array. On a
 					// tie, each matching index runs in turn.
-					if (mind == distance [i]) {
+					if (minDistance == distance [i]) {
 
 						//if reached target equal to number of waypoints then reset target to start
 						if (i == waypoints.Count - 1) {
@@ -500,13 +500,13 @@ private void OnTriggerEnter (Collider other)
 					for (int i = 0; i < gameObject.GetComponent<FunCarController> ().boostParticals.Length; i++)
 					{
 
-						// Saves the particle size so Timer can restore it when the boost ends.
+						// Saves the particle size so BoostTimer can restore it when the boost ends.
 						Size = gameObject.GetComponent<FunCarController> ().boostParticals [i].GetComponent<ParticleSystem> ().startSize;
 						gameObject.GetComponent<FunCarController> ().boostParticals [i].GetComponent<ParticleSystem> ().startSize = 1;
 					}
 
 					i = 1;
-					StartCoroutine(Timer());
+					StartCoroutine(BoostTimer());
 				}
 
 			}
@@ -520,7 +520,7 @@ private void OnTriggerEnter (Collider other)
 					gameObject.GetComponent<UnityEngine.AI.NavMeshAgent>().speed = gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed + 1;
 
 					i = 1;
-					StartCoroutine (TAI ());
+					StartCoroutine (AIBoostTimer ());
 				}
 
 			}  
@@ -541,7 +541,7 @@ private void OnTriggerEnter (Collider other)
 						gameObject.GetComponent<FunCarController>().horsepower = gameObject.GetComponent<FunCarController>().horsepower - 100;
 						GameManager.GMInstance.Cam.GetComponent<UnityStandardAssets.ImageEffects.MotionBlur>().enabled = false;
 						J = 1;
-						StartCoroutine(Timer1());
+						StartCoroutine(SlowdownTimer());
 					}
 			}
 			//Ends Of code Boost Decrese Power
@@ -553,7 +553,7 @@ private void OnTriggerEnter (Collider other)
 					gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed = gameObject.GetComponent<UnityEngine.AI.NavMeshAgent> ().speed - 10;
 
 					J = 1;
-					StartCoroutine (TAI1 ());
+					StartCoroutine (AISlowdownTimer ());
 				}
 
 			}  
@@ -567,7 +567,7 @@ private void OnTriggerEnter (Collider other)
 	public int J;
 	public float Size;
 	//Coroutine for AI for effective boost
-	IEnumerator TAI()
+	IEnumerator AIBoostTimer()
 	{
 		yield return new WaitForSeconds (10);
 
@@ -576,8 +576,8 @@ private void OnTriggerEnter (Collider other)
 
 	}
 
-	//Coroutine for AI for effective boost
-	IEnumerator TAI1()
+	//Coroutine for AI for boost decrease
+	IEnumerator AISlowdownTimer()
 	{
 		yield return new WaitForSeconds (5);
 
@@ -587,7 +587,7 @@ private void OnTriggerEnter (Collider other)
 	}
 
 	//Coroutine for boost
-	IEnumerator Timer ()
+	IEnumerator BoostTimer ()
 	{
 		yield return new WaitForSeconds (10);
 		// This restores the baseline from Start rather than the value before the pickup, so a
@@ -604,7 +604,7 @@ private void OnTriggerEnter (Collider other)
 		i = 0;
 	}
 	//Coroutine for boost decrease
-	IEnumerator Timer1 ()
+	IEnumerator SlowdownTimer ()
 	{
 		yield return new WaitForSeconds(5);
 		gameObject.GetComponent<FunCarController> ().horsepower = PlayerS;

@@ -59,7 +59,7 @@ public class GameManager : MonoBehaviour {
     public GameObject SI;
 
     public int[] instancess;
-    int temp;
+    int aiCarIndex;
     public bool present = false;
 
 
@@ -182,16 +182,16 @@ public class GameManager : MonoBehaviour {
 
         for (int i = 0; i < MaxAICar; i++)
         {
-            StartCoroutine(random(i+1));
-            Aicars[i] = Instantiate(CarManager.Instance.AICarProperty[temp].Car,LevelManager.LMinstance.LevelDetail[PlayerPrefs.GetInt("Level")].CarInstaPoint[i].transform.position,LevelManager.LMinstance.LevelDetail[PlayerPrefs.GetInt("Level")].CarInstaPoint[i].transform.rotation);
+            StartCoroutine(PickAICar(i+1));
+            Aicars[i] = Instantiate(CarManager.Instance.AICarProperty[aiCarIndex].Car,LevelManager.LMinstance.LevelDetail[PlayerPrefs.GetInt("Level")].CarInstaPoint[i].transform.position,LevelManager.LMinstance.LevelDetail[PlayerPrefs.GetInt("Level")].CarInstaPoint[i].transform.rotation);
             RankManager.RMInstance.indexnumber[i] = Aicars[i];
-            Aicars[i].name = CarManager.Instance.AICarProperty[temp].CarName;
+            Aicars[i].name = CarManager.Instance.AICarProperty[aiCarIndex].CarName;
             Aicars[i].GetComponent<CarsProperty>().AICar = true;
             Aicars[i].GetComponent<CarsProperty>().CarIndex = i;
-            Aicars[i].GetComponent<CarsProperty>().CarName = CarManager.Instance.AICarProperty[temp].CarName;
+            Aicars[i].GetComponent<CarsProperty>().CarName = CarManager.Instance.AICarProperty[aiCarIndex].CarName;
             Aicars[i].GetComponent<CarsProperty>().waypointContainer = LevelManager.LMinstance.LevelDetail[PlayerPrefs.GetInt("Level")].WrongWayPath;
             Aicars[i].GetComponent<MoveTo>().waypointContainer = LevelManager.LMinstance.LevelDetail[PlayerPrefs.GetInt("Level")].LevelPath;
-            Aicars[i].GetComponent<MoveTo>().agent.speed = CarManager.Instance.AICarProperty[temp].Speed[PlayerPrefs.GetInt("Level")];
+            Aicars[i].GetComponent<MoveTo>().agent.speed = CarManager.Instance.AICarProperty[aiCarIndex].Speed[PlayerPrefs.GetInt("Level")];
             IsStart = false;
             Aicars[i].GetComponent<MoveTo>().enabled = false;
             Aicars[i].GetComponent<CarsProperty>().GetWaypoints();
@@ -201,13 +201,13 @@ public class GameManager : MonoBehaviour {
         RankManager.RMInstance.Setup();
     }
 
-    IEnumerator random(int i)
+    IEnumerator PickAICar(int i)
     {
         present = false;
-        temp = UnityEngine.Random.Range(0, CarManager.Instance.AICarProperty.Length);
+        aiCarIndex = UnityEngine.Random.Range(0, CarManager.Instance.AICarProperty.Length);
         for (int k = 0; k < i; k++)
         {
-            if (instancess[k] == (temp + 1))
+            if (instancess[k] == (aiCarIndex + 1))
             {
                 present = true;
                 break;
@@ -215,13 +215,13 @@ public class GameManager : MonoBehaviour {
         }
         if (present)
         {
-            StartCoroutine(random(i));
+            StartCoroutine(PickAICar(i));
         }
 
         else
         {
 
-            instancess[i] = CarManager.Instance.AICarProperty[temp].CarNumber;
+            instancess[i] = CarManager.Instance.AICarProperty[aiCarIndex].CarNumber;
             present = false;
 
         }
@@ -293,11 +293,11 @@ public class GameManager : MonoBehaviour {
             case 1:
                 WonMoney = 10000;
                 CurrentPlayer.transform.GetChild(0).GetChild(1).gameObject.SetActive(true);
-                int u = PlayerPrefs.GetInt("Unlock");
-                if (u != 12 && PlayerPrefs.GetInt("Level") + 1 == u)
+                int unlocked = PlayerPrefs.GetInt("Unlock");
+                if (unlocked != 12 && PlayerPrefs.GetInt("Level") + 1 == unlocked)
                 {
-                    u++;
-                    PlayerPrefs.SetInt("Unlock", u);
+                    unlocked++;
+                    PlayerPrefs.SetInt("Unlock", unlocked);
                 }
                 break;
             case 2:

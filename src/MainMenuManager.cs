@@ -163,11 +163,11 @@ public class MainMenuManager : MonoBehaviour
         }
     }
 
-    public void SetColor(Image C)
+    public void SetColor(Image swatch)
     {
         // sharedMaterial changes the material asset itself. Every renderer using it takes the
         // colour, and in the editor the change outlasts play mode.
-        MenuCars[currentcar].transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.color = C.color;
+        MenuCars[currentcar].transform.GetChild(0).GetComponent<MeshRenderer>().sharedMaterial.color = swatch.color;
     }
 
 

@@ -51,18 +51,18 @@ public class MoveTo : MonoBehaviour
         // The result includes the container itself and every nested child in hierarchy order,
         // which becomes the route order.
         Transform[] waypoints = waypointContainer.GetComponentsInChildren<Transform>();
-        foreach (Transform WayP in waypoints)
+        foreach (Transform waypoint in waypoints)
         {
-            if (WayP != waypointContainer.transform)
+            if (waypoint != waypointContainer.transform)
             {
-                Waypoints.Add(WayP);
+                Waypoints.Add(waypoint);
             }
         }
     }
 
-    public void OnCollisionEnter(Collision P)
+    public void OnCollisionEnter(Collision other)
     {
-        if (P.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
             // This replaces all existing constraints with a Y-rotation lock only; exit then clears
             // every constraint, including any set in the editor.
@@ -70,9 +70,9 @@ public class MoveTo : MonoBehaviour
         }
     }
 
-    public void OnCollisionExit(Collision P)
+    public void OnCollisionExit(Collision other)
     {
-        if (P.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
             this.gameObject.GetComponent<Rigidbody>().constraints = RigidbodyConstraints.None;
         }

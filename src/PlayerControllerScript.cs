@@ -28,8 +28,8 @@ public class PlayerControllerScript : MonoBehaviour
     
     bool hit;
 
-    float hi = 1;
-    float ri = 1;
+    float leftHandWeight = 1;
+    float rightHandWeight = 1;
     // Start is called before the first frame update
     void Start()
     {
@@ -68,19 +68,19 @@ public class PlayerControllerScript : MonoBehaviour
     public void LeftHandHold()
     {
         // Starts at 1 and grows by the frame time on every IK pass; nothing resets it.
-        hi += Time.deltaTime;
-        anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, hi);
+        leftHandWeight += Time.deltaTime;
+        anim.SetIKPositionWeight(AvatarIKGoal.LeftHand, leftHandWeight);
         anim.SetIKPosition(AvatarIKGoal.LeftHand, LeftHandPos.position);
-        anim.SetIKRotationWeight(AvatarIKGoal.LeftHand, hi);
+        anim.SetIKRotationWeight(AvatarIKGoal.LeftHand, leftHandWeight);
         anim.SetIKRotation(AvatarIKGoal.LeftHand, bike.localRotation);
     }
 
     public void RightHandHold()
     {
-        ri += Time.deltaTime;
-        anim.SetIKPositionWeight(AvatarIKGoal.RightHand, ri);
+        rightHandWeight += Time.deltaTime;
+        anim.SetIKPositionWeight(AvatarIKGoal.RightHand, rightHandWeight);
         anim.SetIKPosition(AvatarIKGoal.RightHand, RightHandPos.position);
-        anim.SetIKRotationWeight(AvatarIKGoal.RightHand, ri);
+        anim.SetIKRotationWeight(AvatarIKGoal.RightHand, rightHandWeight);
         anim.SetIKRotation(AvatarIKGoal.RightHand, bike.localRotation);
     }
 }

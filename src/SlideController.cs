@@ -47,7 +47,7 @@ public class SlideController : MonoBehaviour
         transform.Rotate(0, inputX * 120 * Time.deltaTime, 0);
 
         // Follow factor is 0.2 at rest plus 0.02 per unit of speed: 10 units/s gives 0.4.
-        float velocity = 0.2f + (rbody.velocity.magnitude * 0.02f);
+        float followFactor = 0.2f + (rbody.velocity.magnitude * 0.02f);
 
 
         if (GameManager.GMInstance.Isup)
@@ -67,7 +67,7 @@ public class SlideController : MonoBehaviour
                 GameManager.GMInstance.F = 0f;
             }  
         }
-        transform.position = Vector3.Slerp(transform.position, rbody.transform.position, velocity);
+        transform.position = Vector3.Slerp(transform.position, rbody.transform.position, followFactor);
         transform.rotation = Quaternion.Slerp(transform.rotation, rbody.transform.rotation, 0.2f);
 
     }
