@@ -8,7 +8,7 @@ public class MenuTests
     static string Error { get { return Play.Get<Text>("ErrorMessage").text; } }
 
     [Fact]
-    public void Job01_Launch_FirstLaunchMakesTheSaveAndShowsTheMainMenu()
+    public void Launch_FirstLaunchMakesTheSaveAndShowsTheMainMenu()
     {
         Play.Launch();
         Assert.Equal(new[] { 1, 0, 0 }, PlayerPrefsX.GetIntArray("purchasedCar"));
@@ -41,7 +41,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job02_Navigation_OpensAndClosesThePanels()
+    public void Navigation_OpensAndClosesThePanels()
     {
         Play.Launch();
         Game.Click("Levels");
@@ -66,7 +66,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job03_Settings_MuteAtOnceAndSaveForTheRace()
+    public void Settings_MuteAtOnceAndSaveForTheRace()
     {
         Play.Launch();
         Game.Click("Settings");
@@ -88,7 +88,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job04_CarBrowsing_StepsAndWrapsWithPriceAndLock()
+    public void CarBrowsing_StepsAndWrapsWithPriceAndLock()
     {
         Play.Launch();
         Game.Click("Cars");
@@ -111,7 +111,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job05_CarChoice_RefusesALockedCar()
+    public void CarChoice_RefusesALockedCar()
     {
         Play.Launch();
         Game.Click("Cars");
@@ -138,7 +138,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job06_Buying_NeedsTheMoneyAndAConfirmation()
+    public void Buying_NeedsTheMoneyAndAConfirmation()
     {
         Play.Launch();
         Game.Click("Cars");
@@ -170,7 +170,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job07_Paint_GivesTheShownCarTheSwatchColour()
+    public void Paint_GivesTheShownCarTheSwatchColour()
     {
         Play.Launch();
         Game.Click("Garage");
@@ -182,7 +182,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job08_LevelChoice_LoadsTheRaceOrRefusesALockedLevel()
+    public void LevelChoice_LoadsTheRaceOrRefusesALockedLevel()
     {
         Play.Launch();
         Game.Click("Levels");
@@ -198,7 +198,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job09_Quit_ClearsIsNextInBothScenes()
+    public void Quit_ClearsIsNextInBothScenes()
     {
         Play.Launch();
         PlayerPrefs.SetInt("IsNext", 1);

@@ -25,7 +25,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job10_RaceSetUp_PlacesTheLevelAndTheCars()
+    public void RaceSetUp_PlacesTheLevelAndTheCars()
     {
         Play.Launch();
         Game.Click("Levels");
@@ -79,7 +79,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job11_Countdown_ShowsTheSpritesThenStartsTheRace()
+    public void Countdown_ShowsTheSpritesThenStartsTheRace()
     {
         Play.Launch();
         Game.Click("Levels");
@@ -114,7 +114,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job12_AIDriving_FollowsLevelPathAndFreezesOnContact()
+    public void AIDriving_FollowsLevelPathAndFreezesOnContact()
     {
         Play.Race();
         GameObject ai = G.Aicars[0];
@@ -130,7 +130,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job13_PlayerDriving_ThrottleAndSteering()
+    public void PlayerDriving_ThrottleAndSteering()
     {
         Play.Race();
         Transform car = G.CurrentPlayer.transform;
@@ -163,7 +163,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job14_ProgressAndRank_FollowTheCarRoundTheTrack()
+    public void ProgressAndRank_FollowTheCarRoundTheTrack()
     {
         Play.Race();
         Play.Drive(6, () => false);
@@ -250,7 +250,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job15_Finish_EndsTheRaceWithThePlayersResult()
+    public void Finish_EndsTheRaceWithThePlayersResult()
     {
         Play.Race();
         Play.Finish();
@@ -284,7 +284,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job16_Pickups_BoostAndSlowThePlayerForAWhile()
+    public void Pickups_BoostAndSlowThePlayerForAWhile()
     {
         Play.Race();
         FunCarController engine = G.CurrentPlayer.GetComponent<FunCarController>();
@@ -346,7 +346,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job17_Respawn_PutsThePlayerBackAboveItsWaypoint()
+    public void Respawn_PutsThePlayerBackAboveItsWaypoint()
     {
         Play.Race();
         Transform car = G.CurrentPlayer.transform;
@@ -383,7 +383,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job18_Pause_StopsTimeAndResumesRestartsOrLeaves()
+    public void Pause_StopsTimeAndResumesRestartsOrLeaves()
     {
         Play.Race();
         Game.Click("Pause");
@@ -410,7 +410,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job19_AfterTheRace_RetryMenuOrNextLevel()
+    public void AfterTheRace_RetryMenuOrNextLevel()
     {
         Play.Race();
         Play.Finish();
@@ -465,7 +465,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job20_CarSound_FollowsThrottleSpeedAndBoost()
+    public void CarSound_FollowsThrottleSpeedAndBoost()
     {
         Play.Race();
         AudioSource[] sound = G.CurrentPlayer.GetComponent<CarSound>().ad;
@@ -486,7 +486,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job21_SceneEffects_MoveWithTime()
+    public void SceneEffects_MoveWithTime()
     {
         Play.Launch();
         Transform camera = GameObject.Find("MenuCamera").transform;
@@ -518,7 +518,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void Job22_CarManager_LoadsTheAssetOnceAndKeepsIt()
+    public void CarManager_LoadsTheAssetOnceAndKeepsIt()
     {
         Play.Launch();
         CarManager first = CarManager.Instance;
